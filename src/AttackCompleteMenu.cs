@@ -52,7 +52,6 @@ public class AttackCompleteMenu : MonoBehaviour {
 			PlayerPrefs.SetInt("nextaanbieding",PlayerPrefs.GetInt("nextaanbieding")+1);
 			if(Main.GetSingle().mode == Main.ENDLESS)
 			{
-				PlayerPrefs.SetInt("nextaanbieding",1);
 				if(PlayerPrefs.GetInt("nextaanbieding") > 30 - Main.GetSingle().carid)
 				{
 					if(Main.GetSingle().carid == 0)
@@ -114,6 +113,7 @@ public class AttackCompleteMenu : MonoBehaviour {
 						PlayerPrefs.SetInt("salecoins",50000000);
 						PlayerPrefs.SetString("offerid","offer");
 					}
+					PlayerPrefs.SetInt("nextaanbieding",1);
 				}
 			}
 			// Story pay is distance times distanMoney divided by 4, plus kills. For example,
