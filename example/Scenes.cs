@@ -96,7 +96,7 @@ public static class Scenes {
 			car.wheels[i] = wheel.gameObject;
 			car.wheeluse.Add(true);
 		}
-		car.wheelradiu.AddRange(new float[] { 0.4f, 0.45f });
+		car.wheelradiu.AddRange(new float[] { 0.35f, 0.45f });
 		return Engine.Prefab(car.gameObject);
 	}
 
@@ -114,8 +114,8 @@ public static class Scenes {
 
 	static void Race(bool endless) {
 		GameRunCtrl run = Add<GameRunCtrl>("GameRunCtrl");
-		run.start = Add<Transform>("start", run);
-		run.end = Add<Transform>("end", run, 200);
+		run.start = Add<Transform>("start", run, 5);
+		run.end = Add<Transform>("end", run, 205);
 		run.distanMoney = 2000;
 		run.carCamera = Add<CameraFollow>("CarCamera");
 		run.carCamera.zFix = -10;
@@ -180,7 +180,7 @@ public static class Scenes {
 			runner.levelList.Add(new EndlessItemList { levelDis = 60, leveldismoney = 200 });
 			runner.levelList.Add(new EndlessItemList { levelDis = 150, leveldismoney = 500 });
 			foreach (string item in new[] { "fuel", "nos" }) {
-				EndLessItem1 pickup = Add<EndLessItem1>(item, null, item == "fuel" ? 50 : 90, 1);
+				EndLessItem1 pickup = Add<EndLessItem1>("item_" + item, null, item == "fuel" ? 50 : 90, 1);
 				pickup.itemname = item;
 				pickup.gameObject.AddComponent<tk2dSprite>();
 				pickup.gameObject.AddComponent<CircleCollider2D>().isTrigger = true;

@@ -52,7 +52,8 @@ namespace UnityEngine {
 
 	public sealed class GameObject : Object {
 		internal List<Component> components = new List<Component>();
-		internal bool activeSelf = true, inScene = true, keptOnLoad;
+		internal bool inScene = true, keptOnLoad;
+		public bool activeSelf { get; internal set; } = true;
 		public string tag = "Untagged";
 		public int layer;
 		public Transform transform { get; internal set; }
