@@ -42,9 +42,11 @@ for (int frame = 0; Time.timeScale > 0 && frame < 1000; frame++) {
 	Engine.Frame();
 }
 Console.WriteLine("The car stopped at x " + run.car.transform.position.x.ToString("0.0") + ", distance " + ui.distan.ToString("0.000") + " of the level");
-Engine.Run(2f);
 AttackCompleteMenu results = ui.attackMenu.GetComponent<AttackCompleteMenu>();
-Console.WriteLine("Results (paid " + (Main.GetSingle().money - money) + "):\n" + results.text.Text);
+Engine.Run(1f);
+Console.WriteLine("Results counting up: " + results.text.Text.Replace("\n", ", "));
+Engine.Run(1f);
+Console.WriteLine("Results (paid " + (Main.GetSingle().money - money) + "): " + results.text.Text.Replace("\n", ", "));
 
 Scenes.Tap(results.garageButton);
 Engine.Frame();

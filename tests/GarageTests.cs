@@ -34,6 +34,10 @@ public class GarageTests {
 		Application.LoadLevel(Scenes.Level);
 		UnityEngine.Engine.Frame();
 		Assert.Equal(45f, Main.GetSingle().gameRunctrl.car.moto);
+		Main.GetSingle().nowcarData = null;
+		Application.LoadLevel("carselect");
+		UnityEngine.Engine.Frame();
+		Assert.Equal("v8", Engine().image.spriteName);
 	}
 
 	[Fact]
@@ -87,7 +91,7 @@ public class GarageTests {
 	}
 
 	[Fact]
-	public void TimeManagerCallsLaterAndSlowMotionWearsOff() {
+	public void DelayedCallsAndSlowMotionBetweenMessages() {
 		GameRunUI ui = Play.Race().gameRunUi;
 		TimeManager time = Main.GetSingle().timeManager;
 		time.AddDelayFunction("Show", ui.losemenu.gameObject, 1f);
@@ -95,7 +99,12 @@ public class GarageTests {
 		Assert.Equal(1f, Time.timeScale);
 		UnityEngine.Engine.Run(0.04f);
 		Assert.Equal(0f, Time.timeScale);
-		time.SlowMotion(0.2f, 0.7f, 5f);
+		Main.GetSingle().showfps.f_Fps = 20;
+		ui.AddText();
+		Assert.Equal(0f, Time.timeScale);
+		UnityEngine.Engine.Run(1f);
+		Main.GetSingle().showfps.f_Fps = 20;
+		ui.AddText();
 		UnityEngine.Engine.Run(0.68f);
 		Assert.Equal(0.2f, Time.timeScale);
 		UnityEngine.Engine.Run(0.04f);
