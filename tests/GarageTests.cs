@@ -2,14 +2,14 @@ using UnityEngine;
 using Xunit;
 
 public class GarageTests {
-	static EngineUpLevelSprite Engine() { return GameObject.Find("EngineUp").GetComponent<EngineUpLevelSprite>(); }
+	static EngineUpLevelSprite EngineSprite() { return GameObject.Find("EngineUp").GetComponent<EngineUpLevelSprite>(); }
 
 	static float NeedMoreCashY() { return GameObject.Find("NeedMoreCash").transform.localPosition.y; }
 
 	[Fact]
 	public void EngineUpgradeIsBoughtFittedAndUsedInTheNextRace() {
 		Play.Garage();
-		EngineUpLevelSprite engine = Engine();
+		EngineUpLevelSprite engine = EngineSprite();
 		ModuleItem[] board = engine.broad.list;
 		Assert.Equal("v6", engine.image.spriteName);
 		Assert.Equal("$300", engine.moneyText.Text);
@@ -32,19 +32,19 @@ public class GarageTests {
 		Assert.Equal("Full", board[1].titleText.Text);
 		Assert.Equal("Tap to setup", board[0].titleText.Text);
 		Application.LoadLevel(Scenes.Level);
-		UnityEngine.Engine.Frame();
+		Engine.Frame();
 		Assert.Equal(45f, Main.GetSingle().gameRunctrl.car.moto);
 		Main.GetSingle().nowcarData = null;
 		Application.LoadLevel("carselect");
-		UnityEngine.Engine.Frame();
-		Assert.Equal("v8", Engine().image.spriteName);
+		Engine.Frame();
+		Assert.Equal("v8", EngineSprite().image.spriteName);
 	}
 
 	[Fact]
 	public void EngineTiersRefitGlowAndWaitForTheV8() {
 		Play.Garage();
 		CarData data = Main.GetSingle().nowcarData;
-		ModuleItem[] board = Engine().broad.list;
+		ModuleItem[] board = EngineSprite().broad.list;
 		Main.GetSingle().money = 5000;
 		Scenes.Tap(board[2]);
 		Assert.Equal(0, data.nowengineLevel);
@@ -52,7 +52,7 @@ public class GarageTests {
 		Assert.Equal(-10000f, NeedMoreCashY());
 		Main.GetSingle().carselect.FreshList();
 		Assert.Equal(new Color(1f, 0.9f, 0.2f), board[1].outline.color);
-		Assert.Equal("bglight", Engine().bg.spriteName);
+		Assert.Equal("bglight", EngineSprite().bg.spriteName);
 		Assert.Equal(Color.white, board[2].outline.color);
 		Scenes.Tap(board[1]);
 		Scenes.Tap(board[0]);
@@ -66,7 +66,7 @@ public class GarageTests {
 		Play.Garage();
 		Main.GetSingle().mode = Main.CHAMPIONSHIP;
 		CarData data = Main.GetSingle().nowcarData;
-		ModuleItem[] board = Engine().broad.list;
+		ModuleItem[] board = EngineSprite().broad.list;
 		Scenes.Tap(board[2]);
 		Assert.Equal(0, data.nowengineLevel);
 		Main.GetSingle().money = 800;
@@ -95,19 +95,19 @@ public class GarageTests {
 		GameRunUI ui = Play.Race().gameRunUi;
 		TimeManager time = Main.GetSingle().timeManager;
 		time.AddDelayFunction("Show", ui.losemenu.gameObject, 1f);
-		UnityEngine.Engine.Run(0.98f);
+		Engine.Run(0.98f);
 		Assert.Equal(1f, Time.timeScale);
-		UnityEngine.Engine.Run(0.04f);
+		Engine.Run(0.04f);
 		Assert.Equal(0f, Time.timeScale);
 		Main.GetSingle().showfps.f_Fps = 20;
 		ui.AddText();
 		Assert.Equal(0f, Time.timeScale);
-		UnityEngine.Engine.Run(1f);
+		Engine.Run(1f);
 		Main.GetSingle().showfps.f_Fps = 20;
 		ui.AddText();
-		UnityEngine.Engine.Run(0.68f);
+		Engine.Run(0.68f);
 		Assert.Equal(0.2f, Time.timeScale);
-		UnityEngine.Engine.Run(0.04f);
+		Engine.Run(0.04f);
 		Assert.Equal(1f, Time.timeScale);
 	}
 }
