@@ -91,7 +91,7 @@ public static class Scenes {
 		car.boostMaxSpeed = 20;
 		car.wheels = new GameObject[2];
 		for (int i = 0; i < 2; i++) {
-			tk2dSprite wheel = Add<tk2dSprite>("wheel" + i, car, i * 2 - 1, -0.5f);
+			tk2dSprite wheel = Add<tk2dSprite>("wheel" + i, car, i * 2 - 1, -0.4f);
 			wheel.gameObject.AddComponent<MeshFilter>().mesh = new Mesh { bounds = new Bounds(Vector3.zero, new Vector3(0.8f, 0.8f, 0)) };
 			car.wheels[i] = wheel.gameObject;
 			car.wheeluse.Add(true);
@@ -151,7 +151,7 @@ public static class Scenes {
 		ui.racecompletemenu = Add<RaceComplete>("RaceComplete", ui, 0, 25);
 
 		GameObject pieces = BreakBox();
-		foreach (float x in new float[] { 30, 70, 120 }) {
+		foreach (float x in new float[] { 70, 30, 120 }) {
 			Box box = Add<Box>("box", null, x);
 			box.gameObject.AddComponent<Rigidbody2D>();
 			box.gameObject.AddComponent<BoxCollider2D>();

@@ -78,6 +78,7 @@ public class GarageTests {
 		Scenes.Tap(board[1]);
 		Assert.Equal(800, Main.GetSingle().money);
 		Assert.Equal(new[] { true, true, false }, data.engineLevelUnlock);
+		Assert.Equal(1f, board[2].suo.transform.localScale.x);
 	}
 
 	[Fact]

@@ -49,7 +49,7 @@ public class RaceTests {
 		Assert.Equal(-1.2f, car.wheels[0].transform.position.y, 3);
 		car.wheelBodyList[0].transform.position = new Vector3(8, 3, 0);
 		Engine.Frame();
-		Assert.Equal(car.wheels[0].GetComponent<wheel>().maxDis, car.wheels[0].transform.localPosition.y, 3);
+		Assert.Equal(0.1f, car.wheels[0].transform.localPosition.y, 3);
 	}
 
 	[Fact]

@@ -10,7 +10,7 @@ public class WorldTests {
 	[Fact]
 	public void BoxesWakeInOrderNearTheCarAndBreakOnHardImpacts() {
 		GameRunCtrl run = Play.Race();
-		GameObject[] boxes = GameObject.FindGameObjectsWithTag("Box");
+		GameObject[] found = GameObject.FindGameObjectsWithTag("Box"), boxes = { found[1], found[0], found[2] };
 		Engine.Frame();
 		Assert.True(boxes[0].activeSelf);
 		Assert.False(boxes[1].activeSelf);
@@ -24,6 +24,7 @@ public class WorldTests {
 		Hit(boxes[0], run.car.gameObject, 10f);
 		Engine.Frame();
 		Assert.False(boxes[0]);
+		Assert.Equal(0.2f, Time.timeScale);
 		Assert.Equal(4, run.breakBoxlist.Count);
 		Assert.All(run.breakBoxlist, p => Assert.Equal(0.025f, p.rigidbody2D.mass, 5));
 		Assert.All(run.breakBoxlist, p => Assert.InRange(p.transform.position.x, 29f, 31f));
@@ -39,7 +40,7 @@ public class WorldTests {
 	[Fact]
 	public void AnAwakeBoxSleepsWhileFarAhead() {
 		GameRunCtrl run = Play.Race();
-		Box box = GameObject.FindGameObjectsWithTag("Box")[1].GetComponent<Box>();
+		Box box = GameObject.FindGameObjectsWithTag("Box")[0].GetComponent<Box>();
 		Engine.Frame();
 		box.gameObject.SetActive(true);
 		box.rigidbody2D.velocity = new Vector2(1, 0);
@@ -55,7 +56,7 @@ public class WorldTests {
 	public void DebrisOverTheLimitFadesAndFarPiecesGo() {
 		GameRunCtrl run = Play.Race();
 		run.breakBoxLimite = 2;
-		GameObject box = GameObject.FindGameObjectsWithTag("Box")[0];
+		GameObject box = GameObject.FindGameObjectsWithTag("Box")[1];
 		Engine.Frame();
 		Hit(box, run.car.gameObject, 20);
 		List<GameObject> pieces = new List<GameObject>(run.breakBoxlist);
@@ -114,6 +115,7 @@ public class WorldTests {
 		Assert.Equal(80f, tile.position.x, 3);
 		Assert.Same(tile, bg.bgRightList[0]);
 		tk2dSprite[] items = tile.GetComponent<BgItemsCtrl>().itemList;
+		Assert.Equal(2, tile.GetComponent<BgItemsCtrl>().positionList.Count);
 		Assert.NotEqual(items[0].transform.localPosition.x, items[1].transform.localPosition.x);
 		Assert.All(items, i => Assert.Matches("^item[1-4]$", i.spriteName));
 		Assert.All(items, i => Assert.InRange(Mathf.Abs(i.scale.x), 1f, 2f));
