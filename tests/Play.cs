@@ -26,10 +26,8 @@ static class Play {
 	/// The garage, where fit may change the car's data, then the level.
 	/// </summary>
 	public static GameRunCtrl Race(int mode = Main.STORY, Action<CarData> fit = null, string level = Scenes.Level) {
-		NewGame();
+		Garage();
 		Main.GetSingle().mode = mode;
-		Application.LoadLevel("carselect");
-		Engine.Frame();
 		if (fit != null) fit(Main.GetSingle().nowcarData);
 		Application.LoadLevel(level);
 		Engine.Frame();
