@@ -47,6 +47,7 @@ public class iTween : MonoBehaviour {
 	static float Number(Hashtable args, string key) { return args.Contains(key) ? Convert.ToSingle(args[key]) : 0f; }
 
 	void Update() {
+		if (!shakes.Contains(this)) return; // stopped: it waits for its Destroy without moving the target
 		elapsed += ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
 		if (elapsed >= time && !loop) { Stop(); return; }
 		Place(origin + new Vector3(UnityEngine.Random.Range(-amount.x, amount.x), UnityEngine.Random.Range(-amount.y, amount.y), UnityEngine.Random.Range(-amount.z, amount.z)));

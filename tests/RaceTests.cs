@@ -144,6 +144,7 @@ public class RaceTests {
 		Assert.False(AudioController.IsPlaying("nos"));
 		Assert.Equal(1f, car.rigidbody2D.gravityScale);
 		Assert.Null(run.carCamera.tkcamera.GetComponent<iTween>());
+		Assert.Equal(Vector3.zero, run.carCamera.tkcamera.transform.localPosition);
 		Assert.Equal("Out of nitro !", run.gameRunUi.infoText.Text);
 	}
 
@@ -162,6 +163,7 @@ public class RaceTests {
 		Assert.False(AudioController.IsPlaying("nos"));
 		Assert.Equal(2.9f, run.car.boostTime, 3);
 		Assert.Equal(1f, run.car.rigidbody2D.gravityScale);
+		Assert.Equal(Vector3.zero, run.carCamera.tkcamera.transform.localPosition);
 	}
 
 	[Fact]
