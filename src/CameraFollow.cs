@@ -41,7 +41,7 @@ public class CameraFollow : MonoBehaviour {
     /// </summary>
     void BoostShake()
     {
-        if (car.boostOpen && car.boostTime > 0)
+        if (car && car.boostOpen && car.boostTime > 0)
         {
             if (!boosting)
             {
@@ -99,7 +99,7 @@ public class CameraFollow : MonoBehaviour {
 
         transform.position = new Vector3(x, y, zFix);
         
-        // BoostShake reads car, which stays null until GameRunCtrl has a car.
+        // car stays null until GameRunCtrl has a car; BoostShake starts no shake until then.
         BoostShake();
 	}
 }

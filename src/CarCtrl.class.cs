@@ -147,7 +147,10 @@ public class CarCtrl : MonoBehaviour {
             wheels[i].GetComponent<tk2dSprite>().SetSprite("wheel" + (wheelLevel + 1));
         }
         
-        CreatCar(isminigame);
+        if (!hasCreat)
+        {
+            CreatCar(isminigame);
+        }
 
 
         if (sawCtrl == null)

@@ -50,6 +50,9 @@ public class RaceTests {
 		car.wheelBodyList[0].transform.position = new Vector3(8, 3, 0);
 		Engine.Frame();
 		Assert.Equal(0.1f, car.wheels[0].transform.localPosition.y, 3);
+		car.StupCar();
+		Assert.Equal(2, car.suspensions.Count);
+		Assert.Equal(2, car.wheelBodyList.Count);
 	}
 
 	[Fact]
