@@ -32,10 +32,10 @@ public class AttackCompleteMenu : MonoBehaviour {
 	}
 
 	static int GetUnixTime(){
-		// Ticks are 100 ns units, so dividing the span since 1970 by 10,000,000 gives whole
+		// Ticks are 100 ns units, so dividing the span since 1970 by TicksPerSecond gives whole
 		// seconds.
 		long retval=System.DateTime.UtcNow.Ticks-System.DateTime.Parse("01/01/1970 00:00:00").Ticks;
-		retval=retval/10000000;
+		retval=retval/System.TimeSpan.TicksPerSecond;
 		return (int)retval;
 	}
 	//显示此界面

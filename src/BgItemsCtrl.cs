@@ -26,8 +26,8 @@ public class BgItemsCtrl : MonoBehaviour {
 			itemList[i].SetSprite("item"+Random.Range(itemRangeMin,itemRangeMax+1));
 			// Values 6 to 9 pass this check, so 40% of items keep their facing and 60% are
 			// mirrored on X.
-			if(Random.Range(0,10)>5)(itemList[i] as tk2dSprite).scale=new Vector3(scaleRan,scaleRan,scaleRan);
-			else (itemList[i] as tk2dSprite).scale=new Vector3(-scaleRan,scaleRan,scaleRan);
+			if(Random.Range(0,10)>5)itemList[i].scale=new Vector3(scaleRan,scaleRan,scaleRan);
+			else itemList[i].scale=new Vector3(-scaleRan,scaleRan,scaleRan);
 			useList.Add(positionList[ran]);
 			positionList.RemoveAt(ran);
 		}

@@ -5,11 +5,6 @@ public class EffectCtrl : MonoBehaviour
 {
 	public tk2dSpriteAnimator effect;
 
-	public EffectCtrl()
-	{
-	}
-
-
 	private void Start()
 	{
 		// Random roll about Z so repeated explosions do not all look the same.

@@ -13,14 +13,10 @@ public class EndLessItem1 : MonoBehaviour
 
 	public string itemname = "nos";
 
-	public EndLessItem1()
-	{
-	}
-
 	private void EndAnimat()
 	{
 		HOTween.Kill(base.transform);
-		HOTween.To(base.GetComponent<tk2dSprite>(), 1f, (new TweenParms()).Prop("color", new Color(1f, 1f, 1f, 0f)).Prop("scale", new Vector3(2f, 2f, 2f)).Delay(0f).UpdateType(UpdateType.Update).Ease(EaseType.EaseOutExpo));
+		HOTween.To(base.GetComponent<tk2dSprite>(), 1f, new TweenParms().Prop("color", new Color(1f, 1f, 1f, 0f)).Prop("scale", new Vector3(2f, 2f, 2f)).Delay(0f).UpdateType(UpdateType.Update).Ease(EaseType.EaseOutExpo));
 	}
 
 	private void OnTriggerEnter2D(Collider2D other)
@@ -65,6 +61,6 @@ public class EndLessItem1 : MonoBehaviour
 	{
 		// Relative, incremental loop: each cycle adds another 10 units of Y, so the item keeps
 		// rising.
-		HOTween.To(base.transform, 1f, (new TweenParms()).Prop("position", new PlugVector3Y(10f, true), true).Delay(0f).UpdateType(UpdateType.Update).Loops(-1, LoopType.Incremental).Ease(EaseType.EaseInOutSine));
+		HOTween.To(base.transform, 1f, new TweenParms().Prop("position", new PlugVector3Y(10f, true), true).Delay(0f).UpdateType(UpdateType.Update).Loops(-1, LoopType.Incremental).Ease(EaseType.EaseInOutSine));
 	}
 }

@@ -3,10 +3,6 @@ using UnityEngine;
 
 public class EndLessItemDestroyCtrl : MonoBehaviour
 {
-	public EndLessItemDestroyCtrl()
-	{
-	}
-
 	private void Start()
 	{
 	}

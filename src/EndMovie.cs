@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class EndMovie : MonoBehaviour
 {
-	public EndMovie()
-	{
-	}
-
 	private void End()
 	{
 		Application.LoadLevel("gamestart");

@@ -15,8 +15,4 @@ public class EndlessItemList
 	public GameObject[] levelitemList;
 
 	public GameObject[] monstorList;
-
-	public EndlessItemList()
-	{
-	}
 }

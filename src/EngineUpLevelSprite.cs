@@ -9,10 +9,6 @@ public class EngineUpLevelSprite : UpLevelSpriteCtrl
 
 	public CarSelectCtrl selectpage;
 
-	public EngineUpLevelSprite()
-	{
-	}
-
 	/// <summary>
 	/// Index i of engineLevelUnlock, engineLevelMoney, engineLevelName and broad.list all mean the
 	/// same engine: 0 v6, 1 v8, 2 v12.
@@ -110,7 +106,7 @@ public class EngineUpLevelSprite : UpLevelSpriteCtrl
 	{
 		// Story and endless: buy the tier when locked and affordable, or just reinstall it when
 		// already owned.
-		if ((Main.GetSingle().mode == Main.STORY ? true : Main.GetSingle().mode == Main.ENDLESS))
+		if (Main.GetSingle().mode == Main.STORY || Main.GetSingle().mode == Main.ENDLESS)
 		{
 			if (!this.cardata.engineLevelUnlock[0])
 			{
@@ -153,7 +149,7 @@ public class EngineUpLevelSprite : UpLevelSpriteCtrl
 
 	private void OnTap1(tk2dButton evt)
 	{
-		if ((Main.GetSingle().mode == Main.STORY ? true : Main.GetSingle().mode == Main.ENDLESS))
+		if (Main.GetSingle().mode == Main.STORY || Main.GetSingle().mode == Main.ENDLESS)
 		{
 			if (!this.cardata.engineLevelUnlock[1])
 			{
@@ -193,7 +189,7 @@ public class EngineUpLevelSprite : UpLevelSpriteCtrl
 
 	private void OnTap2(tk2dButton evt)
 	{
-		if ((Main.GetSingle().mode == Main.STORY ? true : Main.GetSingle().mode == Main.ENDLESS))
+		if (Main.GetSingle().mode == Main.STORY || Main.GetSingle().mode == Main.ENDLESS)
 		{
 			if (!this.cardata.engineLevelUnlock[2])
 			{
@@ -238,11 +234,11 @@ public class EngineUpLevelSprite : UpLevelSpriteCtrl
 
 	private void Start()
 	{
-		base.GetComponent<tk2dButton>().ButtonDownEvent += new tk2dButton.ButtonHandlerDelegate(this.OnDown);
+		base.GetComponent<tk2dButton>().ButtonDownEvent += this.OnDown;
 		// Parks the board far off screen until OnDown shows it.
 		this.broad.transform.localPosition = new Vector3(0f, -10000f, 0f);
-		this.broad.list[0].GetComponent<tk2dButton>().ButtonPressedEvent += new tk2dButton.ButtonHandlerDelegate(this.OnTap0);
-		this.broad.list[1].GetComponent<tk2dButton>().ButtonPressedEvent += new tk2dButton.ButtonHandlerDelegate(this.OnTap1);
-		this.broad.list[2].GetComponent<tk2dButton>().ButtonPressedEvent += new tk2dButton.ButtonHandlerDelegate(this.OnTap2);
+		this.broad.list[0].GetComponent<tk2dButton>().ButtonPressedEvent += this.OnTap0;
+		this.broad.list[1].GetComponent<tk2dButton>().ButtonPressedEvent += this.OnTap1;
+		this.broad.list[2].GetComponent<tk2dButton>().ButtonPressedEvent += this.OnTap2;
 	}
 }

@@ -30,15 +30,15 @@ public class GameRunCtrl : MonoBehaviour
 
 	public int breakBoxLimite = 100;
 
-	public static string run;
+	public static string run = "run";
 
-	public static string gameover;
+	public static string gameover = "gameover";
 
-	public static string win;
+	public static string win = "win";
 
-	public static string ready;
+	public static string ready = "ready";
 
-	public static string howtoplay;
+	public static string howtoplay = "howtoplay";
 
 	public float distanMoney = 1f;
 
@@ -50,30 +50,15 @@ public class GameRunCtrl : MonoBehaviour
 	/// </summary>
 	private int delayfun = 2;
 
-	static GameRunCtrl()
-	{
-		GameRunCtrl.run = "run";
-		GameRunCtrl.gameover = "gameover";
-		GameRunCtrl.win = "win";
-		GameRunCtrl.ready = "ready";
-		GameRunCtrl.howtoplay = "howtoplay";
-	}
-
-	public GameRunCtrl()
-	{
-	}
-
 	private void FixedUpdate()
 	{
 		if (this.delayfun > 0)
 		{
-			GameRunCtrl gameRunCtrl = this;
-			gameRunCtrl.delayfun = gameRunCtrl.delayfun - 1;
+			this.delayfun--;
 			if (this.delayfun == 0)
 			{
 				this.InitBoxList();
-				GameRunCtrl gameRunCtrl1 = this;
-				gameRunCtrl1.delayfun = gameRunCtrl1.delayfun - 1;
+				this.delayfun--;
 			}
 		}
 		if (this.boxlist.Count > 0)
@@ -115,7 +100,7 @@ public class GameRunCtrl : MonoBehaviour
 	private void InitBoxList()
 	{
 		this.boxlist = new List<GameObject>(GameObject.FindGameObjectsWithTag("Box"));
-		this.boxlist.Sort(new Comparison<GameObject>(GameRunCtrl.SortByName));
+		this.boxlist.Sort(GameRunCtrl.SortByName);
 		for (int i = 0; i < this.boxlist.Count; i++)
 		{
 			this.boxlist[i].SetActive(false);

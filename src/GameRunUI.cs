@@ -61,19 +61,12 @@ public class GameRunUI : MonoBehaviour
 
 	public float distan;
 
-	private List<string> showList;
+	private List<string> showList = new List<string>();
 
 	/// <summary>
 	/// Seconds the car may stay at or below 2 units/s forward before the run ends.
 	/// </summary>
-	private float tooSlowDaley;
-
-	public GameRunUI()
-	{
-		List<string> strs = new List<string>();
-		this.showList = strs;
-		this.tooSlowDaley = 1f;
-	}
+	private float tooSlowDaley = 1f;
 
 	private void AccelerateDown(tk2dButton evt)
 	{
@@ -137,7 +130,7 @@ public class GameRunUI : MonoBehaviour
 
 	private void DealCarSpeed()
 	{
-		if (!(Main.GetSingle().gameRunctrl.gameState == GameRunCtrl.run))
+		if (Main.GetSingle().gameRunctrl.gameState != GameRunCtrl.run)
 		{
 			return;
 		}
@@ -155,7 +148,7 @@ public class GameRunUI : MonoBehaviour
 		Main.GetSingle().gameRunctrl.SetGameState(GameRunCtrl.gameover);
 		this.showList.Add("Out of speed!");
 		// Story and endless show attackMenu after 3 s; championship shows losemenu.
-		if ((Main.GetSingle().mode == Main.STORY ? true : Main.GetSingle().mode == Main.ENDLESS))
+		if (Main.GetSingle().mode == Main.STORY || Main.GetSingle().mode == Main.ENDLESS)
 		{
 			Main.GetSingle().timeManager.AddDelayFunction("Show", Main.GetSingle().gameRunctrl.gameRunUi.attackMenu.gameObject, 3f);
 		}
@@ -175,7 +168,7 @@ public class GameRunUI : MonoBehaviour
 		this.MapBoostArrow();
 		this.ShowTextCtrl();
 		this.DealCarSpeed();
-		if (!(Main.GetSingle().gameRunctrl.gameState == GameRunCtrl.gameover))
+		if (Main.GetSingle().gameRunctrl.gameState != GameRunCtrl.gameover)
 		{
 			return;
 		}
@@ -183,7 +176,7 @@ public class GameRunUI : MonoBehaviour
 		// Setting fuel to 1 keeps this from rescheduling on every tick.
 		if (this.car.rigidbody2D.velocity.magnitude < 0.5f && this.car.fuel <= 0f)
 		{
-			if ((Main.GetSingle().mode == Main.STORY ? true : Main.GetSingle().mode == Main.ENDLESS))
+			if (Main.GetSingle().mode == Main.STORY || Main.GetSingle().mode == Main.ENDLESS)
 			{
 				Main.GetSingle().timeManager.AddDelayFunction("Show", Main.GetSingle().gameRunctrl.gameRunUi.attackMenu.gameObject, 3f);
 			}
@@ -205,15 +198,15 @@ public class GameRunUI : MonoBehaviour
 		this.isPause = false;
 		Time.timeScale = 1f;
 		HOTween.Kill(this.stopMenu);
-		HOTween.To(this.stopMenu, 0.5f, (new TweenParms()).Prop("localPosition", new Vector3(0f, 25f, 0f)).Ease(EaseType.EaseInBack).UpdateType(UpdateType.TimeScaleIndependentUpdate));
+		HOTween.To(this.stopMenu, 0.5f, new TweenParms().Prop("localPosition", new Vector3(0f, 25f, 0f)).Ease(EaseType.EaseInBack).UpdateType(UpdateType.TimeScaleIndependentUpdate));
 	}
 
 	public void init()
 	{
-		this.boostButton.ButtonDownEvent += new tk2dButton.ButtonHandlerDelegate(this.BoostDown);
-		this.boostButton.ButtonUpEvent += new tk2dButton.ButtonHandlerDelegate(this.BoostUp);
-		this.accelerateButton.ButtonDownEvent += new tk2dButton.ButtonHandlerDelegate(this.AccelerateDown);
-		this.accelerateButton.ButtonUpEvent += new tk2dButton.ButtonHandlerDelegate(this.AccelerateUp);
+		this.boostButton.ButtonDownEvent += this.BoostDown;
+		this.boostButton.ButtonUpEvent += this.BoostUp;
+		this.accelerateButton.ButtonDownEvent += this.AccelerateDown;
+		this.accelerateButton.ButtonUpEvent += this.AccelerateUp;
 		this.car = Main.GetSingle().gameRunctrl.car;
 	}
 
@@ -240,11 +233,11 @@ public class GameRunUI : MonoBehaviour
 
 	public void MapChampionTime()
 	{
-		if (!(Main.GetSingle().mode == Main.CHAMPIONSHIP))
+		if (Main.GetSingle().mode != Main.CHAMPIONSHIP)
 		{
 			return;
 		}
-		if (!(Main.GetSingle().gameRunctrl.gameState == GameRunCtrl.run))
+		if (Main.GetSingle().gameRunctrl.gameState != GameRunCtrl.run)
 		{
 			return;
 		}
@@ -254,7 +247,7 @@ public class GameRunUI : MonoBehaviour
 
 	private void MapFuleArrow()
 	{
-		if ((Main.GetSingle().gameRunctrl.gameState == GameRunCtrl.run ? true : Main.GetSingle().gameRunctrl.gameState == GameRunCtrl.ready))
+		if (Main.GetSingle().gameRunctrl.gameState == GameRunCtrl.run || Main.GetSingle().gameRunctrl.gameState == GameRunCtrl.ready)
 		{
 			// Fuel gauge turns 1.2 degrees per unit; the same factor converts fuel to litres, so
 			// 50 fuel reads 60.00L.
@@ -273,8 +266,7 @@ public class GameRunUI : MonoBehaviour
 	{
 		if (this.car.gunOpen)
 		{
-			object[] gunNumber = new object[] { string.Empty, this.car.gunNumber };
-			this.gunnumberText.Text = string.Concat(gunNumber);
+			this.gunnumberText.Text = this.car.gunNumber.ToString();
 			return;
 		}
 		this.gunnumberText.Text = "0";
@@ -303,7 +295,7 @@ public class GameRunUI : MonoBehaviour
 	private void OnMenu(tk2dButton evt)
 	{
 		// Pausing is only allowed in ready or run.
-		if (!(Main.GetSingle().gameRunctrl.gameState == GameRunCtrl.run) && !(Main.GetSingle().gameRunctrl.gameState == GameRunCtrl.ready))
+		if (Main.GetSingle().gameRunctrl.gameState != GameRunCtrl.run && Main.GetSingle().gameRunctrl.gameState != GameRunCtrl.ready)
 		{
 			return;
 		}
@@ -317,9 +309,7 @@ public class GameRunUI : MonoBehaviour
 
 	private void ShowDay()
 	{
-		List<string> strs = this.showList;
-		object[] attack = new object[] { "Attack ", Main.GetSingle().attack };
-		strs.Add(string.Concat(attack));
+		this.showList.Add("Attack " + Main.GetSingle().attack);
 	}
 
 	public void ShowStopMenu()
@@ -335,7 +325,7 @@ public class GameRunUI : MonoBehaviour
 		Time.timeScale = 0f;
 		HOTween.Kill(this.stopMenu);
 		this.stopMenu.localPosition = new Vector3(0f, 25f, 0f);
-		HOTween.To(this.stopMenu, 0.5f, (new TweenParms()).Prop("localPosition", new Vector3(0f, 0f, 0f)).Ease(EaseType.EaseOutBack).UpdateType(UpdateType.TimeScaleIndependentUpdate));
+		HOTween.To(this.stopMenu, 0.5f, new TweenParms().Prop("localPosition", new Vector3(0f, 0f, 0f)).Ease(EaseType.EaseOutBack).UpdateType(UpdateType.TimeScaleIndependentUpdate));
 	}
 
 	public void ShowText(string info, int type)
@@ -348,9 +338,9 @@ public class GameRunUI : MonoBehaviour
 		this.infoText.transform.localPosition = new Vector3(35f, 0f, 0f);
 		// Message slides in from the right and out to the left; ShowOver clears isShowing so the
 		// next queued message can start.
-		Sequence sequence = new Sequence((new SequenceParms()).UpdateType(UpdateType.TimeScaleIndependentUpdate));
-		sequence.Append(HOTween.To(this.infoText.transform, 0.7f, (new TweenParms()).Prop("localPosition", new Vector3(0f, 0f, 0f)).Ease(EaseType.EaseOutExpo).UpdateType(UpdateType.TimeScaleIndependentUpdate)));
-		sequence.Append(HOTween.To(this.infoText.transform, 0.7f, (new TweenParms()).Prop("localPosition", new Vector3(-35f, 0f, 0f)).Ease(EaseType.EaseInExpo).UpdateType(UpdateType.TimeScaleIndependentUpdate).OnComplete(new TweenDelegate.TweenCallback(this.ShowOver))));
+		Sequence sequence = new Sequence(new SequenceParms().UpdateType(UpdateType.TimeScaleIndependentUpdate));
+		sequence.Append(HOTween.To(this.infoText.transform, 0.7f, new TweenParms().Prop("localPosition", new Vector3(0f, 0f, 0f)).Ease(EaseType.EaseOutExpo).UpdateType(UpdateType.TimeScaleIndependentUpdate)));
+		sequence.Append(HOTween.To(this.infoText.transform, 0.7f, new TweenParms().Prop("localPosition", new Vector3(-35f, 0f, 0f)).Ease(EaseType.EaseInExpo).UpdateType(UpdateType.TimeScaleIndependentUpdate).OnComplete(this.ShowOver)));
 		sequence.Play();
 		this.isShowing = true;
 	}
@@ -376,21 +366,20 @@ public class GameRunUI : MonoBehaviour
 
 	private void Start()
 	{
-		this.menuButton.ButtonPressedEvent += new tk2dButton.ButtonHandlerDelegate(this.OnMenu);
-		Sequence sequence = new Sequence((new SequenceParms()).UpdateType(UpdateType.TimeScaleIndependentUpdate));
+		this.menuButton.ButtonPressedEvent += this.OnMenu;
+		Sequence sequence = new Sequence(new SequenceParms().UpdateType(UpdateType.TimeScaleIndependentUpdate));
 		// Moves the message text off screen before any message shows.
-		sequence.Append(HOTween.To(this.infoText.transform, 0.1f, (new TweenParms()).Prop("localPosition", new Vector3(-35f, 0f, 0f)).Ease(EaseType.EaseOutExpo)));
-		sequence.Append(HOTween.To(this.infoText.transform, 0.1f, (new TweenParms()).Prop("localPosition", new Vector3(-35f, 0f, 0f)).Ease(EaseType.EaseInExpo)));
+		sequence.Append(HOTween.To(this.infoText.transform, 0.1f, new TweenParms().Prop("localPosition", new Vector3(-35f, 0f, 0f)).Ease(EaseType.EaseOutExpo)));
+		sequence.Append(HOTween.To(this.infoText.transform, 0.1f, new TweenParms().Prop("localPosition", new Vector3(-35f, 0f, 0f)).Ease(EaseType.EaseInExpo)));
 		sequence.Play();
 		if (!Main.GetSingle().nowcarData.boostEquip)
 		{
 			this.boostButton.gameObject.transform.localScale = new Vector3(0f, 0f, 0f);
 		}
-		Main singleton = Main.GetSingle();
 		// Every race start adds one to attack; only story and endless save it and queue the
 		// "Attack" message.
-		singleton.attack = singleton.attack + 1;
-		if ((Main.GetSingle().mode == Main.STORY ? true : Main.GetSingle().mode == Main.ENDLESS))
+		Main.GetSingle().attack++;
+		if (Main.GetSingle().mode == Main.STORY || Main.GetSingle().mode == Main.ENDLESS)
 		{
 			ES2.Save(Main.GetSingle().attack, "story.txt?tag=attack");
 			Main.GetSingle().timeManager.AddDelayFunction("ShowDay", base.gameObject, 0.5f);
