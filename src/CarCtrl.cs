@@ -273,43 +273,43 @@ public class CarCtrl : MonoBehaviour {
         pm.friction = wheelFriction;
         
         for (int i = 0; i < wheels.Length; i++) {
-            GameObject wheelCollode = new GameObject();
+            GameObject wheelCollider = new GameObject();
             
-            wheelCollode.layer = 8;
+            wheelCollider.layer = 8;
             
-            wheelCollode.name = wheels[i].name + "collider";
+            wheelCollider.name = wheels[i].name + "collider";
             
-            wheelCollode.AddComponent<DecteWheelHitRoad>();
+            wheelCollider.AddComponent<DecteWheelHitRoad>();
 
-            wheelCollode.AddComponent<Rigidbody2D>();
+            wheelCollider.AddComponent<Rigidbody2D>();
             
-            wheelCollode.GetComponent<Rigidbody2D>().mass = wheelMass;
+            wheelCollider.GetComponent<Rigidbody2D>().mass = wheelMass;
             
-            wheelCollode.transform.position = wheels[i].transform.position;
+            wheelCollider.transform.position = wheels[i].transform.position;
             
-            wheelCollode.transform.parent = car.transform;
+            wheelCollider.transform.parent = car.transform;
             
-            wheelCollode.AddComponent<CircleCollider2D>();
+            wheelCollider.AddComponent<CircleCollider2D>();
             
-            wheelCollode.GetComponent<CircleCollider2D>().sharedMaterial = pm;
+            wheelCollider.GetComponent<CircleCollider2D>().sharedMaterial = pm;
             
             // Toggling the collider off and on makes the shared material take effect.
-            wheelCollode.collider2D.enabled = false;
+            wheelCollider.collider2D.enabled = false;
             
-            wheelCollode.collider2D.enabled = true;
+            wheelCollider.collider2D.enabled = true;
 
             // The body is made kinematic for the placement, then made dynamic again.
-            wheelCollode.rigidbody2D.isKinematic = true;
+            wheelCollider.rigidbody2D.isKinematic = true;
             
-            wheelCollode.transform.position = wheels[i].transform.position;
+            wheelCollider.transform.position = wheels[i].transform.position;
             
-            wheelCollode.rigidbody2D.isKinematic = false;
+            wheelCollider.rigidbody2D.isKinematic = false;
 
             if (wheels[i].GetComponent<SpriteRenderer>())
             {
                 // Treats 100 pixels as one unit: a 64-pixel wide sprite at scale 1 gets radius
                 // 0.32.
-                wheelCollode.GetComponent<CircleCollider2D>().radius = wheels[i].GetComponent<SpriteRenderer>().sprite.rect.width / 100 / 2 * wheels[i].transform.localScale.x;
+                wheelCollider.GetComponent<CircleCollider2D>().radius = wheels[i].GetComponent<SpriteRenderer>().sprite.rect.width / 100 / 2 * wheels[i].transform.localScale.x;
             }
 
             if (wheels[i].GetComponent<tk2dSprite>())
@@ -317,71 +317,71 @@ public class CarCtrl : MonoBehaviour {
                 // A radius set per wheel level wins over the mesh size.
                 if (wheelradiu.Count > wheelLevel)
                 {
-                    wheelCollode.GetComponent<CircleCollider2D>().radius = wheelradiu[wheelLevel];
+                    wheelCollider.GetComponent<CircleCollider2D>().radius = wheelradiu[wheelLevel];
                 }
                 else
                 {
-                    wheelCollode.GetComponent<CircleCollider2D>().radius = wheels[i].GetComponent<MeshFilter>().mesh.bounds.size.x * wheels[i].transform.localScale.x / 2;
+                    wheelCollider.GetComponent<CircleCollider2D>().radius = wheels[i].GetComponent<MeshFilter>().mesh.bounds.size.x * wheels[i].transform.localScale.x / 2;
                 }
                 
             }
 
-            GameObject Suspensoin = new GameObject();
+            GameObject suspension = new GameObject();
             
-            Suspensoin.layer = 8;
+            suspension.layer = 8;
             
-            Suspensoin.transform.parent = car.transform;
+            suspension.transform.parent = car.transform;
             
-            Suspensoin.transform.position = wheels[i].transform.position;
+            suspension.transform.position = wheels[i].transform.position;
             
-            Suspensoin.name = wheels[i].name + "suspension";
+            suspension.name = wheels[i].name + "suspension";
             
-            Suspensoin.AddComponent<Rigidbody2D>();
+            suspension.AddComponent<Rigidbody2D>();
             
-            Suspensoin.rigidbody2D.mass = suspensionMass;
+            suspension.rigidbody2D.mass = suspensionMass;
            
-            Suspensoin.rigidbody2D.gravityScale = 1f;
+            suspension.rigidbody2D.gravityScale = 1f;
             
-            Suspensoin.AddComponent<SpringJoint2D>();
+            suspension.AddComponent<SpringJoint2D>();
             
             // The spring and slider anchor at the wheel's x on the chassis and at yOffet, so every
             // wheel hangs from the same height.
-            Suspensoin.GetComponent<SpringJoint2D>().connectedAnchor = new Vector2(wheels[i].transform.localPosition.x, yOffet);
+            suspension.GetComponent<SpringJoint2D>().connectedAnchor = new Vector2(wheels[i].transform.localPosition.x, yOffet);
                         
-            Suspensoin.GetComponent<SpringJoint2D>().distance = suspensionDis;
+            suspension.GetComponent<SpringJoint2D>().distance = suspensionDis;
             
-            Suspensoin.GetComponent<SpringJoint2D>().connectedBody = rigidbody2D;
+            suspension.GetComponent<SpringJoint2D>().connectedBody = rigidbody2D;
             
-            Suspensoin.GetComponent<SpringJoint2D>().frequency = frequency;
+            suspension.GetComponent<SpringJoint2D>().frequency = frequency;
             
-            Suspensoin.GetComponent<SpringJoint2D>().dampingRatio = dampingRatio;
+            suspension.GetComponent<SpringJoint2D>().dampingRatio = dampingRatio;
             
-            Suspensoin.GetComponent<SpringJoint2D>().collideConnected = true;
+            suspension.GetComponent<SpringJoint2D>().collideConnected = true;
             
-            Suspensoin.AddComponent<SliderJoint2D>();
+            suspension.AddComponent<SliderJoint2D>();
             
-            Suspensoin.GetComponent<SliderJoint2D>().collideConnected = true;
+            suspension.GetComponent<SliderJoint2D>().collideConnected = true;
             
-            Suspensoin.GetComponent<SliderJoint2D>().connectedBody = rigidbody2D;
+            suspension.GetComponent<SliderJoint2D>().connectedBody = rigidbody2D;
             
-            Suspensoin.GetComponent<SliderJoint2D>().connectedAnchor = new Vector2(wheels[i].transform.localPosition.x, yOffet);
+            suspension.GetComponent<SliderJoint2D>().connectedAnchor = new Vector2(wheels[i].transform.localPosition.x, yOffet);
 
-            JointTranslationLimits2D loimat2d = Suspensoin.GetComponent<SliderJoint2D>().limits;
+            JointTranslationLimits2D limits = suspension.GetComponent<SliderJoint2D>().limits;
             
-            loimat2d.max = 0f;
+            limits.max = 0f;
             
             // The wheel may slide down by up to suspensionDis and never above the anchor.
-            loimat2d.min = -suspensionDis;
+            limits.min = -suspensionDis;
             
-            Suspensoin.GetComponent<SliderJoint2D>().limits = loimat2d;
+            suspension.GetComponent<SliderJoint2D>().limits = limits;
 
-            Suspensoin.GetComponent<SliderJoint2D>().useLimits = true;
+            suspension.GetComponent<SliderJoint2D>().useLimits = true;
             
-            Suspensoin.AddComponent<HingeJoint2D>();
+            suspension.AddComponent<HingeJoint2D>();
             
-            Suspensoin.GetComponent<HingeJoint2D>().connectedBody = wheelCollode.rigidbody2D;
+            suspension.GetComponent<HingeJoint2D>().connectedBody = wheelCollider.rigidbody2D;
 
-            wheels[i].AddComponent<wheel>().Target = wheelCollode.transform;
+            wheels[i].AddComponent<wheel>().Target = wheelCollider.transform;
             
             // Passes the wheel script a y limit that is one unit above the wheel's start minus the
             // suspension length.
@@ -389,12 +389,12 @@ public class CarCtrl : MonoBehaviour {
             
             // suspensions and wheelBodyList are filled in wheels order, so their indexes line up
             // with wheels and wheeluse.
-            suspensions.Add(Suspensoin.GetComponent<HingeJoint2D>());
+            suspensions.Add(suspension.GetComponent<HingeJoint2D>());
             
-            wheelBodyList.Add(wheelCollode);
+            wheelBodyList.Add(wheelCollider);
             
             // Reparented last, after the start positions above have been read.
-            wheels[i].transform.parent = Suspensoin.transform;
+            wheels[i].transform.parent = suspension.transform;
         }
 
         hasCreat = true;

@@ -100,7 +100,7 @@ public class GameRunCtrl : MonoBehaviour
 	private void InitBoxList()
 	{
 		this.boxlist = new List<GameObject>(GameObject.FindGameObjectsWithTag("Box"));
-		this.boxlist.Sort(GameRunCtrl.SortByName);
+		this.boxlist.Sort(GameRunCtrl.SortByPositionX);
 		for (int i = 0; i < this.boxlist.Count; i++)
 		{
 			this.boxlist[i].SetActive(false);
@@ -113,9 +113,9 @@ public class GameRunCtrl : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Despite its name, this orders boxes by X position so they are woken in driving order.
+	/// Orders boxes by X position so they are woken in driving order.
 	/// </summary>
-	private static int SortByName(GameObject o1, GameObject o2)
+	private static int SortByPositionX(GameObject o1, GameObject o2)
 	{
 		Vector3 position = o1.transform.position;
 		return position.x.CompareTo(o2.transform.position.x);

@@ -66,7 +66,7 @@ public class GameRunUI : MonoBehaviour
 	/// <summary>
 	/// Seconds the car may stay at or below 2 units/s forward before the run ends.
 	/// </summary>
-	private float tooSlowDaley = 1f;
+	private float tooSlowDelay = 1f;
 
 	private void AccelerateDown(tk2dButton evt)
 	{
@@ -137,11 +137,11 @@ public class GameRunUI : MonoBehaviour
 		// Any forward speed above 2 resets the one-second grace.
 		if (this.car.rigidbody2D.velocity.x > 2f)
 		{
-			this.tooSlowDaley = 1f;
+			this.tooSlowDelay = 1f;
 			return;
 		}
-		this.tooSlowDaley -= Time.deltaTime;
-		if (this.tooSlowDaley > 0f)
+		this.tooSlowDelay -= Time.deltaTime;
+		if (this.tooSlowDelay > 0f)
 		{
 			return;
 		}
